@@ -1,0 +1,62 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
+using System.IO;
+
+public class BookPhoto : IHttpHandler
+{
+    public string GetConnectionString()
+    {
+        return System.Configuration.ConfigurationManager.AppSettings["con"].ToString();
+    }
+
+    public void ProcessRequest(HttpContext context)
+    {
+        MemoryStream m = new MemoryStream();
+        SqlConnection conn = new SqlConnection(GetConnectionString());
+        SqlCommand cmd = new SqlCommand();
+        string TempAcc = context.Request.QueryString["acc_no"].ToString();
+
+        cmd.CommandText = "select photo from BookPhoto where acc_no in(@acc_no)";
+        cmd.Parameters.AddWithValue("@acc_no", TempAcc);
+        cmd.Connection = conn;
+        conn.Open();
+        SqlDataReader pc = cmd.ExecuteReader();
+
+        if (pc.Read())
+        {
+            byte[] pp = (byte[])pc["photo"];
+            pc.Close();
+            conn.Close();
+            m.Write(pp, 0, pp.Length);
+            context.Response.Buffer = true;
+
+             if (pp.Length > 0)
+            {
+                context.Response.BinaryWrite(pp);
+            }
+            else
+            {
+                 context.Response.WriteFile("~/images/dummyimg.png");
+            }
+            
+            m.Dispose();
+        }
+
+    }
+
+    public bool IsReusable
+    {
+        get
+        {
+            return false;
+        }
+    }
+}

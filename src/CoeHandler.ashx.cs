@@ -1,0 +1,47 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
+using System.Data.OleDb;
+using System.IO;
+
+public class CoeHandler : IHttpHandler
+{
+    public string GetConnectionString()
+    {
+        return System.Configuration.ConfigurationManager.AppSettings["con"].ToString();
+    }
+    public void ProcessRequest(HttpContext context)
+    {
+        MemoryStream stream = new MemoryStream();
+        SqlConnection cnx = new SqlConnection(GetConnectionString());
+        SqlCommand com = new SqlCommand();
+        com.CommandText = "select coe_signature from collinfo";
+        com.Connection = cnx;
+        cnx.Open();
+        SqlDataReader myreader = com.ExecuteReader();
+        if (myreader.Read() && myreader["coe_signature"].ToString() != string.Empty)
+        {
+            byte[] imgbyte = (byte[])myreader["coe_signature"];
+            myreader.Close();
+            cnx.Close();
+            stream.Write(imgbyte, 0, imgbyte.Length);
+            context.Response.Buffer = true;
+            context.Response.BinaryWrite(imgbyte);
+            stream.Dispose();
+        }
+    }
+    public bool IsReusable
+    {
+        get
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
+using System.Data.OleDb;
+using System.IO;
+
+public class Handler3 : IHttpHandler
+{
+    public string GetConnectionString()
+    {
+        return System.Configuration.ConfigurationManager.AppSettings["con"].ToString();
+    }
+    public void ProcessRequest(HttpContext context)
+    {
+        String id = "";
+        id = context.Request.QueryString["id"].ToString();
+        MemoryStream stream = new MemoryStream();
+        SqlConnection cnx = new SqlConnection(GetConnectionString());
+        SqlCommand com = new SqlCommand();
+        com.CommandText = "select photo from stdphoto where app_no=@app_no";
+        com.Parameters.AddWithValue("@app_no", id);
+        com.Connection = cnx;
+        cnx.Open();
+        SqlDataReader myreader = com.ExecuteReader();
+        if (myreader.Read())
+        {
+
+            byte[] imgbyte = (byte[])myreader["photo"];
+            myreader.Close();
+            cnx.Close();
+            stream.Write(imgbyte, 0, imgbyte.Length);
+            context.Response.Buffer = true;
+            context.Response.BinaryWrite(imgbyte);
+            stream.Dispose();
+        }
+    }
+    public bool IsReusable
+    {
+        get
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
+using System.Data.OleDb;
+using System.IO;
+
+public class Veh_Back_Photo : IHttpHandler
+{
+    public string GetConnectionString()
+    {
+        return System.Configuration.ConfigurationManager.AppSettings["con"].ToString();
+    }
+    public void ProcessRequest(HttpContext context)
+    {
+        String id = context.Request.QueryString["Veh_ID"].ToString();
+        MemoryStream stream = new MemoryStream();
+        SqlConnection cnx = new SqlConnection(GetConnectionString());
+        SqlCommand com = new SqlCommand();
+        com.CommandText = "select v_Back from Vehicle_Insurance where Veh_ID=@Veh_ID";
+        com.Parameters.AddWithValue("@Veh_ID", id);
+        com.Connection = cnx;
+        cnx.Open();
+        SqlDataReader myreader = com.ExecuteReader();
+        myreader.Read();
+
+        if (myreader.HasRows)
+        {
+            try
+            {
+                if (myreader["v_Back"] != "" || myreader["v_Back"] != null)
+                {
+                    byte[] imgbyte = (byte[])myreader["v_Back"];
+                    myreader.Close();
+                    cnx.Close();
+                    stream.Write(imgbyte, 0, imgbyte.Length);
+                    context.Response.Buffer = true;
+                    context.Response.BinaryWrite(imgbyte);
+                    stream.Dispose();
+                }
+            }
+            catch
+            {
+            }
+        }
+    }
+    public bool IsReusable
+    {
+        get
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
+using System.Data.OleDb;
+using System.IO;
+
+public class licencefront : IHttpHandler
+{
+    public string GetConnectionString()
+    {
+        return System.Configuration.ConfigurationManager.AppSettings["con"].ToString();
+    }
+    public void ProcessRequest(HttpContext context)
+    {
+        MemoryStream stream = new MemoryStream();
+        SqlConnection cnx = new SqlConnection(GetConnectionString());
+        SqlCommand com = new SqlCommand();
+        String staff_cod = context.Request.QueryString["Staff_code"].ToString();
+        com.CommandText = "select LicFront from StaffPhoto  where Staff_code =@Staff_code";
+        com.Parameters.AddWithValue("@Staff_code", staff_cod);
+        com.Connection = cnx;
+        cnx.Open();
+        SqlDataReader myreader = com.ExecuteReader();
+        myreader.Read();
+        if (myreader.HasRows)
+        {
+            if (myreader["LicFront"] != "" || myreader["LicFront"] != null)
+            {
+                byte[] imgbyte = (byte[])myreader["LicFront"];
+                myreader.Close();
+                cnx.Close();
+                stream.Write(imgbyte, 0, imgbyte.Length);
+                context.Response.Buffer = true;
+                context.Response.BinaryWrite(imgbyte);
+                stream.Dispose();
+            }
+        }
+    }
+    public bool IsReusable
+    {
+        get
+        {
+            return false;
+        }
+    }
+}
