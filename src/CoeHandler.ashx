@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="CoeHandler.ashx.cs" Class="CoeHandler" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="HOD.ashx.cs" Class="HOD" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="Handler3.ashx.cs" Class="Handler3" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="Handler5.ashx.cs" Class="Handler5" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="Handler6.ashx.cs" Class="Handler6" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="Handler7.ashx.cs" Class="Handler7" %>

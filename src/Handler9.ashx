@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="Handler9.ashx.cs" Class="Handler9" %>

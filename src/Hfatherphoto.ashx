@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="Hfatherphoto.ashx.cs" Class="Hfatherphoto" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="Leftlogo.ashx.cs" Class="Leftlogo" %>

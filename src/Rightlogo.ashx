@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="Rightlogo.ashx.cs" Class="Rightlogo" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="StudentApplicationHandler.ashx.cs" Class="StudentApplicationHandler" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="StudentPhoto.ashx.cs" Class="StudentPhoto" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="ViewLicence.ashx.cs" Class="ViewLicence" %>

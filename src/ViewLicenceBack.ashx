@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="ViewLicenceBack.ashx.cs" Class="ViewLicenceBack" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="licencefront.ashx.cs" Class="licencefront" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="Class_Advisor.ashx.cs" Class="Class_Advisor" %>

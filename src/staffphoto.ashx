@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="staffphoto.ashx.cs" Class="staffphoto" %>
