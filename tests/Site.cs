@@ -12,6 +12,7 @@ public class Site
 
     public Site()
     {
+        Directory.CreateDirectory(Path.GetDirectoryName(database));
         File.Delete(database);
         using var start = Process.Start("bash", [Path.Combine(Root, "start"), database]);
         start.WaitForExit();
