@@ -55,7 +55,7 @@ class Session(TcpClient client, string database)
                     {
                         if (type == 0x12) Prelogin();
                         else if (type == 0x10) Login();
-                        else if (type == 0x01) Execute(db, Encoding.Unicode.GetString(message, BitConverter.ToInt32(message), message.Length - BitConverter.ToInt32(message)), [], Done);
+                        else if (type == 0x01) Execute(db, Encoding.Unicode.GetString(message.AsSpan(BitConverter.ToInt32(message))), [], Done);
                         else if (type == 0x03) Rpc(db, message);
                         else throw new NotSupportedException($"TDS packet type 0x{type:X2}");
                     }
@@ -67,7 +67,7 @@ class Session(TcpClient client, string database)
                     Send();
                 }
             }
-            catch (Exception e) when (e is IOException or EndOfStreamException) { }
+            catch (IOException) { }
         }
     }
 
