@@ -20,21 +20,23 @@ public class CoeHandler : IHttpHandler
     public void ProcessRequest(HttpContext context)
     {
         MemoryStream stream = new MemoryStream();
-        SqlConnection cnx = new SqlConnection(GetConnectionString());
-        SqlCommand com = new SqlCommand();
-        com.CommandText = "select coe_signature from collinfo";
-        com.Connection = cnx;
-        cnx.Open();
-        SqlDataReader myreader = com.ExecuteReader();
-        if (myreader.Read() && myreader["coe_signature"].ToString() != string.Empty)
+        using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
-            byte[] imgbyte = (byte[])myreader["coe_signature"];
-            myreader.Close();
-            cnx.Close();
-            stream.Write(imgbyte, 0, imgbyte.Length);
-            context.Response.Buffer = true;
-            context.Response.BinaryWrite(imgbyte);
-            stream.Dispose();
+            SqlCommand com = new SqlCommand();
+            com.CommandText = "select coe_signature from collinfo";
+            com.Connection = cnx;
+            cnx.Open();
+            SqlDataReader myreader = com.ExecuteReader();
+            if (myreader.Read() && myreader["coe_signature"].ToString() != string.Empty)
+            {
+                byte[] imgbyte = (byte[])myreader["coe_signature"];
+                myreader.Close();
+                cnx.Close();
+                stream.Write(imgbyte, 0, imgbyte.Length);
+                context.Response.Buffer = true;
+                context.Response.BinaryWrite(imgbyte);
+                stream.Dispose();
+            }
         }
     }
     public bool IsReusable

@@ -23,23 +23,25 @@ public class HOD : IHttpHandler
         MemoryStream stream = new MemoryStream();
         if (college_code.ToString() != "")
         {
-            SqlConnection cnx = new SqlConnection(GetConnectionString());
-            SqlCommand com = new SqlCommand();
-            com.CommandText = "select staffsign from staffphoto where staff_code=@staff_code";
-            com.Parameters.AddWithValue("@staff_code", college_code.ToString());
-            com.Connection = cnx;
-            cnx.Open();
-            SqlDataReader myreader = com.ExecuteReader();
-            if (myreader.Read() && myreader["staffsign"].ToString() != string.Empty)
+            using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
             {
-                byte[] imgbyte = (byte[])myreader["staffsign"];
-                myreader.Close();
-                cnx.Close();
-                stream.Write(imgbyte, 0, imgbyte.Length);
-                context.Response.Buffer = true;
-                context.Response.BinaryWrite(imgbyte);
-                stream.Dispose();
+                SqlCommand com = new SqlCommand();
+                com.CommandText = "select staffsign from staffphoto where staff_code=@staff_code";
+                com.Parameters.AddWithValue("@staff_code", college_code.ToString());
+                com.Connection = cnx;
+                cnx.Open();
+                SqlDataReader myreader = com.ExecuteReader();
+                if (myreader.Read() && myreader["staffsign"].ToString() != string.Empty)
+                {
+                    byte[] imgbyte = (byte[])myreader["staffsign"];
+                    myreader.Close();
+                    cnx.Close();
+                    stream.Write(imgbyte, 0, imgbyte.Length);
+                    context.Response.Buffer = true;
+                    context.Response.BinaryWrite(imgbyte);
+                    stream.Dispose();
 
+                }
             }
         }
     }

@@ -23,22 +23,24 @@ public class Handler : IHttpHandler
         try
         {
             MemoryStream stream = new MemoryStream();
-            SqlConnection cnx = new SqlConnection(GetConnectionString());
-            SqlCommand com = new SqlCommand();
-            com.CommandText = "select  top 1 photo from collinfo where photo is not null";
-            com.Connection = cnx;
-            cnx.Open();
-            SqlDataReader myreader = com.ExecuteReader();
-            myreader.Read();
-            if (myreader.HasRows)
+            using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
             {
-                byte[] imgbyte = (byte[])myreader["photo"];
-                myreader.Close();
-                cnx.Close();
-                stream.Write(imgbyte, 0, imgbyte.Length);
-                context.Response.Buffer = true;
-                context.Response.BinaryWrite(imgbyte);
-                stream.Dispose();
+                SqlCommand com = new SqlCommand();
+                com.CommandText = "select  top 1 photo from collinfo where photo is not null";
+                com.Connection = cnx;
+                cnx.Open();
+                SqlDataReader myreader = com.ExecuteReader();
+                myreader.Read();
+                if (myreader.HasRows)
+                {
+                    byte[] imgbyte = (byte[])myreader["photo"];
+                    myreader.Close();
+                    cnx.Close();
+                    stream.Write(imgbyte, 0, imgbyte.Length);
+                    context.Response.Buffer = true;
+                    context.Response.BinaryWrite(imgbyte);
+                    stream.Dispose();
+                }
             }
         }
         catch

@@ -20,21 +20,23 @@ public class Handler2 : IHttpHandler
     public void ProcessRequest(HttpContext context)
     {
         MemoryStream stream = new MemoryStream();
-        SqlConnection cnx = new SqlConnection(GetConnectionString());
-        SqlCommand com = new SqlCommand();
-        com.CommandText = "select logo1 from collinfo";
-        com.Connection = cnx;
-        cnx.Open();
-        SqlDataReader myreader = com.ExecuteReader();
-        if (myreader.Read())
+        using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
-            byte[] imgbyte = (byte[])myreader["logo1"];
-            myreader.Close();
-            cnx.Close();
-            stream.Write(imgbyte, 0, imgbyte.Length);
-            context.Response.Buffer = true;
-            context.Response.BinaryWrite(imgbyte);
-            stream.Dispose();
+            SqlCommand com = new SqlCommand();
+            com.CommandText = "select logo1 from collinfo";
+            com.Connection = cnx;
+            cnx.Open();
+            SqlDataReader myreader = com.ExecuteReader();
+            if (myreader.Read())
+            {
+                byte[] imgbyte = (byte[])myreader["logo1"];
+                myreader.Close();
+                cnx.Close();
+                stream.Write(imgbyte, 0, imgbyte.Length);
+                context.Response.Buffer = true;
+                context.Response.BinaryWrite(imgbyte);
+                stream.Dispose();
+            }
         }
     }
     public bool IsReusable

@@ -22,23 +22,25 @@ public class Handler3 : IHttpHandler
         String id = "";
         id = context.Request.QueryString["id"].ToString();
         MemoryStream stream = new MemoryStream();
-        SqlConnection cnx = new SqlConnection(GetConnectionString());
-        SqlCommand com = new SqlCommand();
-        com.CommandText = "select photo from stdphoto where app_no=@app_no";
-        com.Parameters.AddWithValue("@app_no", id);
-        com.Connection = cnx;
-        cnx.Open();
-        SqlDataReader myreader = com.ExecuteReader();
-        if (myreader.Read())
+        using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
+            SqlCommand com = new SqlCommand();
+            com.CommandText = "select photo from stdphoto where app_no=@app_no";
+            com.Parameters.AddWithValue("@app_no", id);
+            com.Connection = cnx;
+            cnx.Open();
+            SqlDataReader myreader = com.ExecuteReader();
+            if (myreader.Read())
+            {
 
-            byte[] imgbyte = (byte[])myreader["photo"];
-            myreader.Close();
-            cnx.Close();
-            stream.Write(imgbyte, 0, imgbyte.Length);
-            context.Response.Buffer = true;
-            context.Response.BinaryWrite(imgbyte);
-            stream.Dispose();
+                byte[] imgbyte = (byte[])myreader["photo"];
+                myreader.Close();
+                cnx.Close();
+                stream.Write(imgbyte, 0, imgbyte.Length);
+                context.Response.Buffer = true;
+                context.Response.BinaryWrite(imgbyte);
+                stream.Dispose();
+            }
         }
     }
     public bool IsReusable

@@ -23,22 +23,24 @@ public class Handler6 : IHttpHandler
         try
         {
             MemoryStream stream = new MemoryStream();
-            SqlConnection cnx = new SqlConnection(GetConnectionString());
-            SqlCommand com = new SqlCommand();
-            com.CommandText = "select  top 1 banner from collinfo where  banner is not null";
-            com.Connection = cnx;
-            cnx.Open();
-            SqlDataReader myreader = com.ExecuteReader();
-            myreader.Read();
-            if (myreader.HasRows)
+            using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
             {
-                byte[] imgbyte = (byte[])myreader["banner"];
-                myreader.Close();
-                cnx.Close();
-                stream.Write(imgbyte, 0, imgbyte.Length);
-                context.Response.Buffer = true;
-                context.Response.BinaryWrite(imgbyte);
-                stream.Dispose();
+                SqlCommand com = new SqlCommand();
+                com.CommandText = "select  top 1 banner from collinfo where  banner is not null";
+                com.Connection = cnx;
+                cnx.Open();
+                SqlDataReader myreader = com.ExecuteReader();
+                myreader.Read();
+                if (myreader.HasRows)
+                {
+                    byte[] imgbyte = (byte[])myreader["banner"];
+                    myreader.Close();
+                    cnx.Close();
+                    stream.Write(imgbyte, 0, imgbyte.Length);
+                    context.Response.Buffer = true;
+                    context.Response.BinaryWrite(imgbyte);
+                    stream.Dispose();
+                }
             }
         }
         catch

@@ -22,32 +22,34 @@ public class Handler9 : IHttpHandler
         String id = "";
         id = context.Request.QueryString["id"].ToString();
         MemoryStream stream = new MemoryStream();
-        SqlConnection cnx = new SqlConnection(GetConnectionString());
-        SqlCommand com = new SqlCommand();
-        com.CommandText = "select g_photo from stdphoto where app_no=@app_no";
-        com.Parameters.AddWithValue("@app_no", id);
-        com.Connection = cnx;
-        cnx.Open();
-        SqlDataReader myreader = com.ExecuteReader();
-        myreader.Read();
-
-        if (myreader.HasRows)
+        using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
-            try
+            SqlCommand com = new SqlCommand();
+            com.CommandText = "select g_photo from stdphoto where app_no=@app_no";
+            com.Parameters.AddWithValue("@app_no", id);
+            com.Connection = cnx;
+            cnx.Open();
+            SqlDataReader myreader = com.ExecuteReader();
+            myreader.Read();
+
+            if (myreader.HasRows)
             {
-                if (myreader["g_photo"] != "" || myreader["g_photo"] != null)
+                try
                 {
-                    byte[] imgbyte = (byte[])myreader["g_photo"];
-                    myreader.Close();
-                    cnx.Close();
-                    stream.Write(imgbyte, 0, imgbyte.Length);
-                    context.Response.Buffer = true;
-                    context.Response.BinaryWrite(imgbyte);
-                    stream.Dispose();
+                    if (myreader["g_photo"] != "" || myreader["g_photo"] != null)
+                    {
+                        byte[] imgbyte = (byte[])myreader["g_photo"];
+                        myreader.Close();
+                        cnx.Close();
+                        stream.Write(imgbyte, 0, imgbyte.Length);
+                        context.Response.Buffer = true;
+                        context.Response.BinaryWrite(imgbyte);
+                        stream.Dispose();
+                    }
                 }
-            }
-            catch
-            {
+                catch
+                {
+                }
             }
         }
     }

@@ -24,22 +24,24 @@ public class Hfatherphoto : IHttpHandler
             String id = "";
             id = context.Request.QueryString["id"].ToString();
             MemoryStream stream = new MemoryStream();
-            SqlConnection cnx = new SqlConnection(GetConnectionString());
-            SqlCommand com = new SqlCommand();
-            com.CommandText = "select f_photo from stdphoto where app_no=@app_no";
-            com.Parameters.AddWithValue("@app_no", id);
-            com.Connection = cnx;
-            cnx.Open();
-            SqlDataReader myreader = com.ExecuteReader();
-            if (myreader.Read() && myreader["f_photo"] != null)
-            {           
-                byte[] imgbyte = (byte[])myreader["f_photo"];
-                myreader.Close();
-                cnx.Close();
-                stream.Write(imgbyte, 0, imgbyte.Length);
-                context.Response.Buffer = true;
-                context.Response.BinaryWrite(imgbyte);
-                stream.Dispose();
+            using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
+            {
+                SqlCommand com = new SqlCommand();
+                com.CommandText = "select f_photo from stdphoto where app_no=@app_no";
+                com.Parameters.AddWithValue("@app_no", id);
+                com.Connection = cnx;
+                cnx.Open();
+                SqlDataReader myreader = com.ExecuteReader();
+                if (myreader.Read() && myreader["f_photo"] != null)
+                {           
+                    byte[] imgbyte = (byte[])myreader["f_photo"];
+                    myreader.Close();
+                    cnx.Close();
+                    stream.Write(imgbyte, 0, imgbyte.Length);
+                    context.Response.Buffer = true;
+                    context.Response.BinaryWrite(imgbyte);
+                    stream.Dispose();
+                }
             }
         }
         catch

@@ -26,28 +26,30 @@ public class Leftlogo : IHttpHandler
             String college_code = "";
             college_code = context.Request.QueryString["id"].ToString();
             MemoryStream stream = new MemoryStream();
-            SqlConnection cnx = new SqlConnection(GetConnectionString());
-            SqlCommand com = new SqlCommand();
-            com.CommandText = "select logo1 from collinfo  where college_code=@college_code";
-            com.Parameters.AddWithValue("@college_code", college_code);
-            com.Connection = cnx;
-            cnx.Open();
-            SqlDataReader myreader = com.ExecuteReader();
-            if (myreader.Read())
+            using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
             {
-                byte[] imgbyte = (byte[])myreader["logo1"];
-                myreader.Close();
-                cnx.Close();
-                stream.Write(imgbyte, 0, imgbyte.Length);
-                if (imgbyte.Length > 0) //If there is an image in the database
+                SqlCommand com = new SqlCommand();
+                com.CommandText = "select logo1 from collinfo  where college_code=@college_code";
+                com.Parameters.AddWithValue("@college_code", college_code);
+                com.Connection = cnx;
+                cnx.Open();
+                SqlDataReader myreader = com.ExecuteReader();
+                if (myreader.Read())
                 {
-                    System.Drawing.Image img = System.Drawing.Image.FromStream(stream, true, true); //Converting the byte[] into an image
-                    System.Drawing.Image img2 = img.GetThumbnailImage(400, 400, null, new IntPtr());
-                    img2.Save(HttpContext.Current.Server.MapPath("~/college/Left_Logo.jpeg"), ImageFormat.Jpeg);
+                    byte[] imgbyte = (byte[])myreader["logo1"];
+                    myreader.Close();
+                    cnx.Close();
+                    stream.Write(imgbyte, 0, imgbyte.Length);
+                    if (imgbyte.Length > 0) //If there is an image in the database
+                    {
+                        System.Drawing.Image img = System.Drawing.Image.FromStream(stream, true, true); //Converting the byte[] into an image
+                        System.Drawing.Image img2 = img.GetThumbnailImage(400, 400, null, new IntPtr());
+                        img2.Save(HttpContext.Current.Server.MapPath("~/college/Left_Logo.jpeg"), ImageFormat.Jpeg);
+                    }
+                    context.Response.Buffer = true;
+                    context.Response.BinaryWrite(imgbyte);
+                    stream.Dispose();
                 }
-                context.Response.Buffer = true;
-                context.Response.BinaryWrite(imgbyte);
-                stream.Dispose();
             }
         }
         catch

@@ -21,24 +21,26 @@ public class Staff_Sign : IHttpHandler
     {
         String staff_code = context.Request.QueryString["Staff_Code"];
         MemoryStream stream = new MemoryStream();
-        SqlConnection cnx = new SqlConnection(GetConnectionString());
-        SqlCommand com = new SqlCommand();
-        com.CommandText = "select StaffSign from staffphoto where staff_code=@staff_code";
-        com.Parameters.AddWithValue("@staff_code", staff_code ?? string.Empty);
-        com.Connection = cnx;
-        cnx.Open();
-        SqlDataReader myreader = com.ExecuteReader();
-        myreader.Read();
-        if (myreader.HasRows)
+        using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
-            byte[] imgbyte = (byte[])myreader["StaffSign"];
-            stream.Write(imgbyte, 0, imgbyte.Length);
-            context.Response.Buffer = true;
-            context.Response.BinaryWrite(imgbyte);
-            stream.Dispose();
+            SqlCommand com = new SqlCommand();
+            com.CommandText = "select StaffSign from staffphoto where staff_code=@staff_code";
+            com.Parameters.AddWithValue("@staff_code", staff_code ?? string.Empty);
+            com.Connection = cnx;
+            cnx.Open();
+            SqlDataReader myreader = com.ExecuteReader();
+            myreader.Read();
+            if (myreader.HasRows)
+            {
+                byte[] imgbyte = (byte[])myreader["StaffSign"];
+                stream.Write(imgbyte, 0, imgbyte.Length);
+                context.Response.Buffer = true;
+                context.Response.BinaryWrite(imgbyte);
+                stream.Dispose();
+            }
+            myreader.Close();
+            cnx.Close();
         }
-        myreader.Close();
-        cnx.Close();
     }
     public bool IsReusable
     {

@@ -22,32 +22,34 @@ public class Veh_Front_Photo : IHttpHandler
         String id = "";
         id = context.Request.QueryString["Veh_ID"].ToString();
         MemoryStream stream = new MemoryStream();
-        SqlConnection cnx = new SqlConnection(GetConnectionString());
-        SqlCommand com = new SqlCommand();
-        com.CommandText = "select v_Front from Vehicle_Insurance where Veh_ID=@Veh_ID";
-        com.Parameters.AddWithValue("@Veh_ID", id);
-        com.Connection = cnx;
-        cnx.Open();
-        SqlDataReader myreader = com.ExecuteReader();
-        myreader.Read();
-
-        if (myreader.HasRows)
+        using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
-            try
+            SqlCommand com = new SqlCommand();
+            com.CommandText = "select v_Front from Vehicle_Insurance where Veh_ID=@Veh_ID";
+            com.Parameters.AddWithValue("@Veh_ID", id);
+            com.Connection = cnx;
+            cnx.Open();
+            SqlDataReader myreader = com.ExecuteReader();
+            myreader.Read();
+
+            if (myreader.HasRows)
             {
-                if (myreader["v_Front"] != "" || myreader["v_Front"] != null)
+                try
                 {
-                    byte[] imgbyte = (byte[])myreader["v_Front"];
-                    myreader.Close();
-                    cnx.Close();
-                    stream.Write(imgbyte, 0, imgbyte.Length);
-                    context.Response.Buffer = true;
-                    context.Response.BinaryWrite(imgbyte);
-                    stream.Dispose();
+                    if (myreader["v_Front"] != "" || myreader["v_Front"] != null)
+                    {
+                        byte[] imgbyte = (byte[])myreader["v_Front"];
+                        myreader.Close();
+                        cnx.Close();
+                        stream.Write(imgbyte, 0, imgbyte.Length);
+                        context.Response.Buffer = true;
+                        context.Response.BinaryWrite(imgbyte);
+                        stream.Dispose();
+                    }
                 }
-            }
-            catch
-            {
+                catch
+                {
+                }
             }
         }
     }

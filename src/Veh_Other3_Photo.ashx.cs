@@ -22,32 +22,34 @@ public class Veh_Other3_Photo : IHttpHandler
         String id = "";
         id = context.Request.QueryString["id"].ToString();
         MemoryStream stream = new MemoryStream();
-        SqlConnection cnx = new SqlConnection(GetConnectionString());
-        SqlCommand com = new SqlCommand();
-        com.CommandText = "select v_other3 from Vehicle_Insurance where Veh_ID=@Veh_ID";
-        com.Parameters.AddWithValue("@Veh_ID", id);
-        com.Connection = cnx;
-        cnx.Open();
-        SqlDataReader myreader = com.ExecuteReader();
-        myreader.Read();
-
-        if (myreader.HasRows)
+        using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
-            try
+            SqlCommand com = new SqlCommand();
+            com.CommandText = "select v_other3 from Vehicle_Insurance where Veh_ID=@Veh_ID";
+            com.Parameters.AddWithValue("@Veh_ID", id);
+            com.Connection = cnx;
+            cnx.Open();
+            SqlDataReader myreader = com.ExecuteReader();
+            myreader.Read();
+
+            if (myreader.HasRows)
             {
-                if (myreader["v_other3"] != "" || myreader["v_other3"] != null)
+                try
                 {
-                    byte[] imgbyte = (byte[])myreader["v_other3"];
-                    myreader.Close();
-                    cnx.Close();
-                    stream.Write(imgbyte, 0, imgbyte.Length);
-                    context.Response.Buffer = true;
-                    context.Response.BinaryWrite(imgbyte);
-                    stream.Dispose();
+                    if (myreader["v_other3"] != "" || myreader["v_other3"] != null)
+                    {
+                        byte[] imgbyte = (byte[])myreader["v_other3"];
+                        myreader.Close();
+                        cnx.Close();
+                        stream.Write(imgbyte, 0, imgbyte.Length);
+                        context.Response.Buffer = true;
+                        context.Response.BinaryWrite(imgbyte);
+                        stream.Dispose();
+                    }
                 }
-            }
-            catch
-            {
+                catch
+                {
+                }
             }
         }
     }

@@ -20,26 +20,28 @@ public class ViewLicence : IHttpHandler
     public void ProcessRequest(HttpContext context)
     {
         MemoryStream stream = new MemoryStream();
-        SqlConnection cnx = new SqlConnection(GetConnectionString());
-        SqlCommand com = new SqlCommand();
-        String staff_cod = context.Request.QueryString["Staff_code"].ToString();
-        com.CommandText = "select File_Name from Temp_Table where Staff_Code =@Staff_Code and type='Front'";
-        com.Parameters.AddWithValue("@Staff_Code", staff_cod);
-        com.Connection = cnx;
-        cnx.Open();
-        SqlDataReader myreader = com.ExecuteReader();
-        myreader.Read();
-        if (myreader.HasRows)
+        using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
-            if (myreader["File_Name"] != "" || myreader["File_Name"] != null)
+            SqlCommand com = new SqlCommand();
+            String staff_cod = context.Request.QueryString["Staff_code"].ToString();
+            com.CommandText = "select File_Name from Temp_Table where Staff_Code =@Staff_Code and type='Front'";
+            com.Parameters.AddWithValue("@Staff_Code", staff_cod);
+            com.Connection = cnx;
+            cnx.Open();
+            SqlDataReader myreader = com.ExecuteReader();
+            myreader.Read();
+            if (myreader.HasRows)
             {
-                byte[] imgbyte = (byte[])myreader["File_Name"];
-                myreader.Close();
-                cnx.Close();
-                stream.Write(imgbyte, 0, imgbyte.Length);
-                context.Response.Buffer = true;
-                context.Response.BinaryWrite(imgbyte);
-                stream.Dispose();
+                if (myreader["File_Name"] != "" || myreader["File_Name"] != null)
+                {
+                    byte[] imgbyte = (byte[])myreader["File_Name"];
+                    myreader.Close();
+                    cnx.Close();
+                    stream.Write(imgbyte, 0, imgbyte.Length);
+                    context.Response.Buffer = true;
+                    context.Response.BinaryWrite(imgbyte);
+                    stream.Dispose();
+                }
             }
         }
     }

@@ -20,26 +20,28 @@ public class licencefront : IHttpHandler
     public void ProcessRequest(HttpContext context)
     {
         MemoryStream stream = new MemoryStream();
-        SqlConnection cnx = new SqlConnection(GetConnectionString());
-        SqlCommand com = new SqlCommand();
-        String staff_cod = context.Request.QueryString["Staff_code"].ToString();
-        com.CommandText = "select LicFront from StaffPhoto  where Staff_code =@Staff_code";
-        com.Parameters.AddWithValue("@Staff_code", staff_cod);
-        com.Connection = cnx;
-        cnx.Open();
-        SqlDataReader myreader = com.ExecuteReader();
-        myreader.Read();
-        if (myreader.HasRows)
+        using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
-            if (myreader["LicFront"] != "" || myreader["LicFront"] != null)
+            SqlCommand com = new SqlCommand();
+            String staff_cod = context.Request.QueryString["Staff_code"].ToString();
+            com.CommandText = "select LicFront from StaffPhoto  where Staff_code =@Staff_code";
+            com.Parameters.AddWithValue("@Staff_code", staff_cod);
+            com.Connection = cnx;
+            cnx.Open();
+            SqlDataReader myreader = com.ExecuteReader();
+            myreader.Read();
+            if (myreader.HasRows)
             {
-                byte[] imgbyte = (byte[])myreader["LicFront"];
-                myreader.Close();
-                cnx.Close();
-                stream.Write(imgbyte, 0, imgbyte.Length);
-                context.Response.Buffer = true;
-                context.Response.BinaryWrite(imgbyte);
-                stream.Dispose();
+                if (myreader["LicFront"] != "" || myreader["LicFront"] != null)
+                {
+                    byte[] imgbyte = (byte[])myreader["LicFront"];
+                    myreader.Close();
+                    cnx.Close();
+                    stream.Write(imgbyte, 0, imgbyte.Length);
+                    context.Response.Buffer = true;
+                    context.Response.BinaryWrite(imgbyte);
+                    stream.Dispose();
+                }
             }
         }
     }

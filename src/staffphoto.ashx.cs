@@ -22,32 +22,34 @@ public class staffphoto : IHttpHandler
         String staff_code = context.Request.QueryString["Staff_Code"];
         String appl_no = context.Request.QueryString["appl_id"];
         MemoryStream stream = new MemoryStream();
-        SqlConnection cnx = new SqlConnection(GetConnectionString());
-        SqlCommand com = new SqlCommand();
-        if (staff_code != null)
+        using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
-            com.CommandText = "select photo from staffphoto where Staff_code=@Staff_code";
-            com.Parameters.AddWithValue("@Staff_code", staff_code);
+            SqlCommand com = new SqlCommand();
+            if (staff_code != null)
+            {
+                com.CommandText = "select photo from staffphoto where Staff_code=@Staff_code";
+                com.Parameters.AddWithValue("@Staff_code", staff_code);
+            }
+            else
+            {
+                com.CommandText = "select photo from staffphoto where appl_id=@appl_id";
+                com.Parameters.AddWithValue("@appl_id", appl_no ?? string.Empty);
+            }
+            com.Connection = cnx;
+            cnx.Open();
+            SqlDataReader myreader = com.ExecuteReader();
+            myreader.Read();
+            if (myreader.HasRows)
+            {
+                byte[] imgbyte = (byte[])myreader["photo"];
+                stream.Write(imgbyte, 0, imgbyte.Length);
+                context.Response.Buffer = true;
+                context.Response.BinaryWrite(imgbyte);
+                stream.Dispose();
+            }
+            myreader.Close();
+            cnx.Close();
         }
-        else
-        {
-            com.CommandText = "select photo from staffphoto where appl_id=@appl_id";
-            com.Parameters.AddWithValue("@appl_id", appl_no ?? string.Empty);
-        }
-        com.Connection = cnx;
-        cnx.Open();
-        SqlDataReader myreader = com.ExecuteReader();
-        myreader.Read();
-        if (myreader.HasRows)
-        {
-            byte[] imgbyte = (byte[])myreader["photo"];
-            stream.Write(imgbyte, 0, imgbyte.Length);
-            context.Response.Buffer = true;
-            context.Response.BinaryWrite(imgbyte);
-            stream.Dispose();
-        }
-        myreader.Close();
-        cnx.Close();
     }
     public bool IsReusable
     {

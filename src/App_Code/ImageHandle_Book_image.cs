@@ -20,36 +20,38 @@ public class BookPhoto : IHttpHandler
     public void ProcessRequest(HttpContext context)
     {
         MemoryStream m = new MemoryStream();
-        SqlConnection conn = new SqlConnection(GetConnectionString());
-        SqlCommand cmd = new SqlCommand();
-        string TempAcc = context.Request.QueryString["acc_no"].ToString();
-
-        cmd.CommandText = "select photo from BookPhoto where acc_no in(@acc_no)";
-        cmd.Parameters.AddWithValue("@acc_no", TempAcc);
-        cmd.Connection = conn;
-        conn.Open();
-        SqlDataReader pc = cmd.ExecuteReader();
-
-        if (pc.Read())
+        using (SqlConnection conn = new SqlConnection(GetConnectionString()))
         {
-            byte[] pp = (byte[])pc["photo"];
-            pc.Close();
-            conn.Close();
-            m.Write(pp, 0, pp.Length);
-            context.Response.Buffer = true;
+            SqlCommand cmd = new SqlCommand();
+            string TempAcc = context.Request.QueryString["acc_no"].ToString();
 
-             if (pp.Length > 0)
+            cmd.CommandText = "select photo from BookPhoto where acc_no in(@acc_no)";
+            cmd.Parameters.AddWithValue("@acc_no", TempAcc);
+            cmd.Connection = conn;
+            conn.Open();
+            SqlDataReader pc = cmd.ExecuteReader();
+
+            if (pc.Read())
             {
-                context.Response.BinaryWrite(pp);
-            }
-            else
-            {
-                 context.Response.WriteFile("~/images/dummyimg.png");
-            }
+                byte[] pp = (byte[])pc["photo"];
+                pc.Close();
+                conn.Close();
+                m.Write(pp, 0, pp.Length);
+                context.Response.Buffer = true;
+
+                 if (pp.Length > 0)
+                {
+                    context.Response.BinaryWrite(pp);
+                }
+                else
+                {
+                     context.Response.WriteFile("~/images/dummyimg.png");
+                }
             
-            m.Dispose();
-        }
+                m.Dispose();
+            }
 
+        }
     }
 
     public bool IsReusable

@@ -21,41 +21,43 @@ public class LicenceBack : IHttpHandler
     {
 
         MemoryStream m = new MemoryStream();
-        SqlConnection conn = new SqlConnection(GetConnectionString());
-        SqlCommand cmd = new SqlCommand();
-        string TempAcc = context.Request.QueryString["Staff_code"].ToString();
-
-
-        cmd.CommandText = "select LicBack from StaffPhoto  where Staff_code =@Staff_code";
-        cmd.Parameters.AddWithValue("@Staff_code", TempAcc);
-        cmd.Connection = conn;
-        conn.Open();
-        SqlDataReader pc = cmd.ExecuteReader();
-        pc.Read();
-        if (pc.HasRows == true)
+        using (SqlConnection conn = new SqlConnection(GetConnectionString()))
         {
-            try
+            SqlCommand cmd = new SqlCommand();
+            string TempAcc = context.Request.QueryString["Staff_code"].ToString();
+
+
+            cmd.CommandText = "select LicBack from StaffPhoto  where Staff_code =@Staff_code";
+            cmd.Parameters.AddWithValue("@Staff_code", TempAcc);
+            cmd.Connection = conn;
+            conn.Open();
+            SqlDataReader pc = cmd.ExecuteReader();
+            pc.Read();
+            if (pc.HasRows == true)
             {
-                if (pc["LicBack"] != DBNull.Value && pc["LicBack"] != null)
+                try
                 {
-                    byte[] pp = (byte[])pc["LicBack"];
-                    pc.Close();
-                    conn.Close();
-                    m.Write(pp, 0, pp.Length);
-                    context.Response.Buffer = true;
+                    if (pc["LicBack"] != DBNull.Value && pc["LicBack"] != null)
+                    {
+                        byte[] pp = (byte[])pc["LicBack"];
+                        pc.Close();
+                        conn.Close();
+                        m.Write(pp, 0, pp.Length);
+                        context.Response.Buffer = true;
 
-                    context.Response.BinaryWrite(pp);
+                        context.Response.BinaryWrite(pp);
 
-                    m.Dispose();
+                        m.Dispose();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    throw ex;
+
                 }
             }
-            catch (Exception ex)
-            {
-                throw ex;
 
-            }
         }
-
     }
 
 

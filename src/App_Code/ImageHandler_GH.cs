@@ -23,28 +23,30 @@ public class ghStaffFoto : IHttpHandler
         {
 
             MemoryStream m = new MemoryStream();
-            SqlConnection conn = new SqlConnection(GetConnectionString());
-            SqlCommand cmd = new SqlCommand();
-            string TempAcc = context.Request.QueryString["QSstaff_id"].ToString();
-
-
-            cmd.CommandText = "select photo from StaffPhoto where staff_code=@staff_code";
-            cmd.Parameters.AddWithValue("@staff_code", TempAcc);
-            cmd.Connection = conn;
-            conn.Open();
-            SqlDataReader pc = cmd.ExecuteReader();
-
-            if (pc.Read())
+            using (SqlConnection conn = new SqlConnection(GetConnectionString()))
             {
-                byte[] pp = (byte[])pc["photo"];
-                pc.Close();
-                conn.Close();
-                m.Write(pp, 0, pp.Length);
-                context.Response.Buffer = true;
+                SqlCommand cmd = new SqlCommand();
+                string TempAcc = context.Request.QueryString["QSstaff_id"].ToString();
 
-                context.Response.BinaryWrite(pp);
 
-                m.Dispose();
+                cmd.CommandText = "select photo from StaffPhoto where staff_code=@staff_code";
+                cmd.Parameters.AddWithValue("@staff_code", TempAcc);
+                cmd.Connection = conn;
+                conn.Open();
+                SqlDataReader pc = cmd.ExecuteReader();
+
+                if (pc.Read())
+                {
+                    byte[] pp = (byte[])pc["photo"];
+                    pc.Close();
+                    conn.Close();
+                    m.Write(pp, 0, pp.Length);
+                    context.Response.Buffer = true;
+
+                    context.Response.BinaryWrite(pp);
+
+                    m.Dispose();
+                }
             }
         }
         catch (Exception ex)

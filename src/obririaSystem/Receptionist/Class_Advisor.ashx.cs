@@ -25,31 +25,33 @@ using System.IO;
 
             if (temp.ToString() != "")
             {
-                SqlConnection conn = new SqlConnection(GetConnectionString());
-                SqlCommand cmd = new SqlCommand();
-
-                cmd.CommandText = "select staffsign from staffphoto where staff_code=@staff_code";
-                cmd.Parameters.AddWithValue("@staff_code", temp.ToString());
-                cmd.Connection = conn;
-                conn.Open();
-                SqlDataReader pc = cmd.ExecuteReader();
-
-                if (pc.Read())
+                using (SqlConnection conn = new SqlConnection(GetConnectionString()))
                 {
-                    if (pc["staffsign"].ToString() != string.Empty)
+                    SqlCommand cmd = new SqlCommand();
+
+                    cmd.CommandText = "select staffsign from staffphoto where staff_code=@staff_code";
+                    cmd.Parameters.AddWithValue("@staff_code", temp.ToString());
+                    cmd.Connection = conn;
+                    conn.Open();
+                    SqlDataReader pc = cmd.ExecuteReader();
+
+                    if (pc.Read())
                     {
+                        if (pc["staffsign"].ToString() != string.Empty)
+                        {
 
-                        Byte[] pp = (Byte[])pc["staffsign"];
-                        pc.Close();
-                        conn.Close();
-                        m.Write(pp, 0, pp.Length);
-                        context.Response.Buffer = true;
+                            Byte[] pp = (Byte[])pc["staffsign"];
+                            pc.Close();
+                            conn.Close();
+                            m.Write(pp, 0, pp.Length);
+                            context.Response.Buffer = true;
 
-                        context.Response.BinaryWrite(pp);
+                            context.Response.BinaryWrite(pp);
 
-                        m.Dispose();
-                    }
+                            m.Dispose();
+                        }
          
+                    }
                 }
             }
         }
