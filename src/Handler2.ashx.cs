@@ -27,7 +27,7 @@ public class Handler2 : IHttpHandler
             com.Connection = cnx;
             cnx.Open();
             SqlDataReader myreader = com.ExecuteReader();
-            if (myreader.Read())
+            if (myreader.Read() && myreader["logo1"] != DBNull.Value)
             {
                 byte[] imgbyte = (byte[])myreader["logo1"];
                 myreader.Close();

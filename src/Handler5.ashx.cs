@@ -27,7 +27,7 @@ public class Handler5 : IHttpHandler
             com.Connection = cnx;
             cnx.Open();
             SqlDataReader myreader = com.ExecuteReader();
-            if (myreader.Read())
+            if (myreader.Read() && myreader["logo2"] != DBNull.Value)
             {
                 byte[] imgbyte = (byte[])myreader["logo2"];
                 myreader.Close();

@@ -30,7 +30,7 @@ public class Staff_Sign : IHttpHandler
             cnx.Open();
             SqlDataReader myreader = com.ExecuteReader();
             myreader.Read();
-            if (myreader.HasRows)
+            if (myreader.HasRows && myreader["StaffSign"] != DBNull.Value)
             {
                 byte[] imgbyte = (byte[])myreader["StaffSign"];
                 stream.Write(imgbyte, 0, imgbyte.Length);

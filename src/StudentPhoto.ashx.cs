@@ -30,7 +30,7 @@ public class StudentPhoto : IHttpHandler
             com.Connection = cnx;
             cnx.Open();
             SqlDataReader myreader = com.ExecuteReader();
-            if (myreader.Read())
+            if (myreader.Read() && myreader["photo"] != DBNull.Value)
             {
                 byte[] imgbyte = (byte[])myreader["photo"];
                 myreader.Close();

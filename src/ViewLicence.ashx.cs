@@ -32,7 +32,7 @@ public class ViewLicence : IHttpHandler
             myreader.Read();
             if (myreader.HasRows)
             {
-                if (myreader["File_Name"] != "" || myreader["File_Name"] != null)
+                if (myreader["File_Name"] != DBNull.Value && myreader["File_Name"] != null)
                 {
                     byte[] imgbyte = (byte[])myreader["File_Name"];
                     myreader.Close();

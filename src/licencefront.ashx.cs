@@ -32,7 +32,7 @@ public class licencefront : IHttpHandler
             myreader.Read();
             if (myreader.HasRows)
             {
-                if (myreader["LicFront"] != "" || myreader["LicFront"] != null)
+                if (myreader["LicFront"] != DBNull.Value && myreader["LicFront"] != null)
                 {
                     byte[] imgbyte = (byte[])myreader["LicFront"];
                     myreader.Close();

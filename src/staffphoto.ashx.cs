@@ -39,7 +39,7 @@ public class staffphoto : IHttpHandler
             cnx.Open();
             SqlDataReader myreader = com.ExecuteReader();
             myreader.Read();
-            if (myreader.HasRows)
+            if (myreader.HasRows && myreader["photo"] != DBNull.Value)
             {
                 byte[] imgbyte = (byte[])myreader["photo"];
                 stream.Write(imgbyte, 0, imgbyte.Length);

@@ -110,9 +110,15 @@ public class JobTests(Site site)
     public async Task NullImagesAnswerNothing()
     {
         StoreColleges(null);
-        site.Store("insert into StaffPhoto (staff_code, LicBack) values ('S5', NULL)");
-        Assert.Empty(await site.Body("CoeHandler.ashx"));
-        Assert.Empty(await site.Body("ImageHandlerLic.ashx?Staff_code=S5"));
+        site.Store("insert into StaffPhoto (staff_code) values ('S5')");
+        site.Store("insert into Temp_Table values ('S5', 'Front', NULL), ('S5', 'Back', NULL)");
+        site.Store("insert into stdphoto (app_no) values ('A8')");
+        site.Store("insert into registration values ('A8', 'R8')");
+        site.Store("insert into BookPhoto values ('K4', NULL)");
+        foreach (var url in new[] { "CoeHandler.ashx", "ImageHandlerLic.ashx?Staff_code=S5", "staffphoto.ashx?Staff_Code=S5", "Staff_Sign.ashx?Staff_Code=S5",
+            "licencefront.ashx?Staff_code=S5", "ViewLicence.ashx?Staff_code=S5", "ViewLicenceBack.ashx?Staff_code=S5", "Handler3.ashx?id=A8",
+            "StudentPhoto.ashx?rollno=R8", "ImageHandle_Book_image.ashx?acc_no=K4" })
+            Assert.Empty(await site.Body(url));
     }
 
     [Fact]

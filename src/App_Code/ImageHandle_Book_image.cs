@@ -31,7 +31,7 @@ public class BookPhoto : IHttpHandler
             conn.Open();
             SqlDataReader pc = cmd.ExecuteReader();
 
-            if (pc.Read())
+            if (pc.Read() && pc["photo"] != DBNull.Value)
             {
                 byte[] pp = (byte[])pc["photo"];
                 pc.Close();
