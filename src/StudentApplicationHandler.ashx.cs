@@ -13,7 +13,7 @@ public class StudentApplicationHandler : IHttpHandler
     {
         context.Response.ContentType = "image/jpg";
         String filename = context.Request.QueryString["filename"].ToString();
-        context.Response.WriteFile(filename);
+        context.Response.WriteFile("~/college/" + System.IO.Path.GetFileName(filename));
     }
 
     public bool IsReusable

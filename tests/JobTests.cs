@@ -90,8 +90,8 @@ public class JobTests(Site site)
     [Fact]
     public async Task J7_StudentApplicationFile()
     {
-        var file = Path.Combine(Site.Root, "src", "images", "dummyimg.png");
-        using var response = await site.Get("StudentApplicationHandler.ashx?filename=" + Uri.EscapeDataString(file));
+        File.Copy(Path.Combine(Site.Root, "src", "images", "dummyimg.png"), Path.Combine(Site.Root, "src", "college", "Application.jpeg"), true);
+        using var response = await site.Get("StudentApplicationHandler.ashx?filename=Application.jpeg");
         Assert.Equal("image/jpg", response.Content.Headers.ContentType.MediaType);
         Assert.Equal(Png, await response.Content.ReadAsByteArrayAsync());
     }
