@@ -19,7 +19,7 @@ public class BookPhoto : IHttpHandler
 
     public void ProcessRequest(HttpContext context)
     {
-        MemoryStream m = new MemoryStream();
+        MemoryStream stream = new MemoryStream();
         using (SqlConnection conn = new SqlConnection(GetConnectionString()))
         {
             SqlCommand cmd = new SqlCommand();
@@ -29,26 +29,26 @@ public class BookPhoto : IHttpHandler
             cmd.Parameters.AddWithValue("@acc_no", TempAcc);
             cmd.Connection = conn;
             conn.Open();
-            SqlDataReader pc = cmd.ExecuteReader();
+            SqlDataReader myreader = cmd.ExecuteReader();
 
-            if (pc.Read() && pc["photo"] != DBNull.Value)
+            if (myreader.Read() && myreader["photo"] != DBNull.Value)
             {
-                byte[] pp = (byte[])pc["photo"];
-                pc.Close();
+                byte[] imgbyte = (byte[])myreader["photo"];
+                myreader.Close();
                 conn.Close();
-                m.Write(pp, 0, pp.Length);
+                stream.Write(imgbyte, 0, imgbyte.Length);
                 context.Response.Buffer = true;
 
-                 if (pp.Length > 0)
+                 if (imgbyte.Length > 0)
                 {
-                    context.Response.BinaryWrite(pp);
+                    context.Response.BinaryWrite(imgbyte);
                 }
                 else
                 {
                      context.Response.WriteFile("~/images/dummyimg.png");
                 }
             
-                m.Dispose();
+                stream.Dispose();
             }
 
         }

@@ -20,7 +20,7 @@ public class LicenceBack : IHttpHandler
     public void ProcessRequest(HttpContext context)
     {
 
-        MemoryStream m = new MemoryStream();
+        MemoryStream stream = new MemoryStream();
         using (SqlConnection conn = new SqlConnection(GetConnectionString()))
         {
             SqlCommand cmd = new SqlCommand();
@@ -31,23 +31,23 @@ public class LicenceBack : IHttpHandler
             cmd.Parameters.AddWithValue("@Staff_code", TempAcc);
             cmd.Connection = conn;
             conn.Open();
-            SqlDataReader pc = cmd.ExecuteReader();
-            pc.Read();
-            if (pc.HasRows == true)
+            SqlDataReader myreader = cmd.ExecuteReader();
+            myreader.Read();
+            if (myreader.HasRows == true)
             {
                 try
                 {
-                    if (pc["LicBack"] != DBNull.Value && pc["LicBack"] != null)
+                    if (myreader["LicBack"] != DBNull.Value && myreader["LicBack"] != null)
                     {
-                        byte[] pp = (byte[])pc["LicBack"];
-                        pc.Close();
+                        byte[] imgbyte = (byte[])myreader["LicBack"];
+                        myreader.Close();
                         conn.Close();
-                        m.Write(pp, 0, pp.Length);
+                        stream.Write(imgbyte, 0, imgbyte.Length);
                         context.Response.Buffer = true;
 
-                        context.Response.BinaryWrite(pp);
+                        context.Response.BinaryWrite(imgbyte);
 
-                        m.Dispose();
+                        stream.Dispose();
                     }
                 }
                 catch (Exception ex)

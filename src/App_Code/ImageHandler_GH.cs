@@ -22,7 +22,7 @@ public class ghStaffFoto : IHttpHandler
         try
         {
 
-            MemoryStream m = new MemoryStream();
+            MemoryStream stream = new MemoryStream();
             using (SqlConnection conn = new SqlConnection(GetConnectionString()))
             {
                 SqlCommand cmd = new SqlCommand();
@@ -33,19 +33,19 @@ public class ghStaffFoto : IHttpHandler
                 cmd.Parameters.AddWithValue("@staff_code", TempAcc);
                 cmd.Connection = conn;
                 conn.Open();
-                SqlDataReader pc = cmd.ExecuteReader();
+                SqlDataReader myreader = cmd.ExecuteReader();
 
-                if (pc.Read())
+                if (myreader.Read())
                 {
-                    byte[] pp = (byte[])pc["photo"];
-                    pc.Close();
+                    byte[] imgbyte = (byte[])myreader["photo"];
+                    myreader.Close();
                     conn.Close();
-                    m.Write(pp, 0, pp.Length);
+                    stream.Write(imgbyte, 0, imgbyte.Length);
                     context.Response.Buffer = true;
 
-                    context.Response.BinaryWrite(pp);
+                    context.Response.BinaryWrite(imgbyte);
 
-                    m.Dispose();
+                    stream.Dispose();
                 }
             }
         }

@@ -21,7 +21,7 @@ using System.IO;
             string temp = "";
             temp = context.Request.QueryString["id"].ToString();
            
-            MemoryStream m = new MemoryStream();
+            MemoryStream stream = new MemoryStream();
 
             if (temp.ToString() != "")
             {
@@ -33,22 +33,22 @@ using System.IO;
                     cmd.Parameters.AddWithValue("@staff_code", temp.ToString());
                     cmd.Connection = conn;
                     conn.Open();
-                    SqlDataReader pc = cmd.ExecuteReader();
+                    SqlDataReader myreader = cmd.ExecuteReader();
 
-                    if (pc.Read())
+                    if (myreader.Read())
                     {
-                        if (pc["staffsign"].ToString() != string.Empty)
+                        if (myreader["staffsign"].ToString() != string.Empty)
                         {
 
-                            Byte[] pp = (Byte[])pc["staffsign"];
-                            pc.Close();
+                            Byte[] imgbyte = (Byte[])myreader["staffsign"];
+                            myreader.Close();
                             conn.Close();
-                            m.Write(pp, 0, pp.Length);
+                            stream.Write(imgbyte, 0, imgbyte.Length);
                             context.Response.Buffer = true;
 
-                            context.Response.BinaryWrite(pp);
+                            context.Response.BinaryWrite(imgbyte);
 
-                            m.Dispose();
+                            stream.Dispose();
                         }
          
                     }
