@@ -18,16 +18,16 @@ public class HOD : IHttpHandler
     }
     public void ProcessRequest(HttpContext context)
     {
-        String college_code = "";
-        college_code = context.Request.QueryString["id"].ToString();
+        String staff_code = "";
+        staff_code = context.Request.QueryString["id"].ToString();
         MemoryStream stream = new MemoryStream();
-        if (college_code.ToString() != "")
+        if (staff_code != "")
         {
             using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
             {
                 SqlCommand com = new SqlCommand();
                 com.CommandText = "select staffsign from staffphoto where staff_code=@staff_code";
-                com.Parameters.AddWithValue("@staff_code", college_code.ToString());
+                com.Parameters.AddWithValue("@staff_code", staff_code);
                 com.Connection = cnx;
                 cnx.Open();
                 SqlDataReader myreader = com.ExecuteReader();

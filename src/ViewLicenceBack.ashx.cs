@@ -23,9 +23,9 @@ public class ViewLicenceBack : IHttpHandler
         using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
             SqlCommand com = new SqlCommand();
-            String staff_cod = context.Request.QueryString["Staff_code"].ToString();
+            String staff_code = context.Request.QueryString["Staff_code"].ToString();
             com.CommandText = "select File_Name from Temp_Table where Staff_Code =@Staff_Code and type='Back'";
-            com.Parameters.AddWithValue("@Staff_Code", staff_cod);
+            com.Parameters.AddWithValue("@Staff_Code", staff_code);
             com.Connection = cnx;
             cnx.Open();
             SqlDataReader myreader = com.ExecuteReader();

@@ -23,9 +23,9 @@ public class licencefront : IHttpHandler
         using (SqlConnection cnx = new SqlConnection(GetConnectionString()))
         {
             SqlCommand com = new SqlCommand();
-            String staff_cod = context.Request.QueryString["Staff_code"].ToString();
+            String staff_code = context.Request.QueryString["Staff_code"].ToString();
             com.CommandText = "select LicFront from StaffPhoto  where Staff_code =@Staff_code";
-            com.Parameters.AddWithValue("@Staff_code", staff_cod);
+            com.Parameters.AddWithValue("@Staff_code", staff_code);
             com.Connection = cnx;
             cnx.Open();
             SqlDataReader myreader = com.ExecuteReader();

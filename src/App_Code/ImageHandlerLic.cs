@@ -24,11 +24,11 @@ public class LicenceBack : IHttpHandler
         using (SqlConnection conn = new SqlConnection(GetConnectionString()))
         {
             SqlCommand cmd = new SqlCommand();
-            string TempAcc = context.Request.QueryString["Staff_code"].ToString();
+            string staff_code = context.Request.QueryString["Staff_code"].ToString();
 
 
             cmd.CommandText = "select LicBack from StaffPhoto  where Staff_code =@Staff_code";
-            cmd.Parameters.AddWithValue("@Staff_code", TempAcc);
+            cmd.Parameters.AddWithValue("@Staff_code", staff_code);
             cmd.Connection = conn;
             conn.Open();
             SqlDataReader myreader = cmd.ExecuteReader();

@@ -26,11 +26,11 @@ public class ghStaffFoto : IHttpHandler
             using (SqlConnection conn = new SqlConnection(GetConnectionString()))
             {
                 SqlCommand cmd = new SqlCommand();
-                string TempAcc = context.Request.QueryString["QSstaff_id"].ToString();
+                string staff_code = context.Request.QueryString["QSstaff_id"].ToString();
 
 
                 cmd.CommandText = "select photo from StaffPhoto where staff_code=@staff_code";
-                cmd.Parameters.AddWithValue("@staff_code", TempAcc);
+                cmd.Parameters.AddWithValue("@staff_code", staff_code);
                 cmd.Connection = conn;
                 conn.Open();
                 SqlDataReader myreader = cmd.ExecuteReader();

@@ -18,19 +18,19 @@ using System.IO;
 
         public void ProcessRequest(HttpContext context)
         {
-            string temp = "";
-            temp = context.Request.QueryString["id"].ToString();
+            string staff_code = "";
+            staff_code = context.Request.QueryString["id"].ToString();
            
             MemoryStream stream = new MemoryStream();
 
-            if (temp.ToString() != "")
+            if (staff_code != "")
             {
                 using (SqlConnection conn = new SqlConnection(GetConnectionString()))
                 {
                     SqlCommand cmd = new SqlCommand();
 
                     cmd.CommandText = "select staffsign from staffphoto where staff_code=@staff_code";
-                    cmd.Parameters.AddWithValue("@staff_code", temp.ToString());
+                    cmd.Parameters.AddWithValue("@staff_code", staff_code);
                     cmd.Connection = conn;
                     conn.Open();
                     SqlDataReader myreader = cmd.ExecuteReader();
