@@ -17,7 +17,7 @@ public class JobTests(Site site)
     }
 
     [Fact]
-    public async Task J1_CollegeImages()
+    public async Task CollegeImages()
     {
         StoreColleges(Bytes("coe C1"));
         Assert.Equal(Bytes("photo C2"), await site.Body("Handler.ashx"));
@@ -30,7 +30,7 @@ public class JobTests(Site site)
     }
 
     [Fact]
-    public async Task J2_StudentAndParentPhotos()
+    public async Task StudentAndParentPhotos()
     {
         site.Store("insert into stdphoto values (@p0, @p1, @p2, @p3)", "A1", Bytes("photo A1"), Bytes("father A1"), Bytes("guardian A1"));
         site.Store("insert into stdphoto values (@p0, @p1, @p2, @p3)", "A2", Png, Bytes("father A2"), Bytes("guardian A2"));
@@ -43,7 +43,7 @@ public class JobTests(Site site)
     }
 
     [Fact]
-    public async Task J3_StaffPhotosAndSignatures()
+    public async Task StaffPhotosAndSignatures()
     {
         site.Store("insert into StaffPhoto (staff_code, appl_id, photo, StaffSign) values (@p0, @p1, @p2, @p3)", "S1", "P1", Bytes("photo S1"), Bytes("sign S1"));
         site.Store("insert into StaffPhoto (staff_code, appl_id, photo, StaffSign) values (@p0, @p1, @p2, @p3)", "S2", "P2", Bytes("photo S2"), Bytes("sign S2"));
@@ -55,7 +55,7 @@ public class JobTests(Site site)
     }
 
     [Fact]
-    public async Task J4_DrivingLicenceScans()
+    public async Task DrivingLicenceScans()
     {
         site.Store("insert into StaffPhoto (staff_code, LicFront, LicBack) values (@p0, @p1, @p2)", "S3", Bytes("front S3"), Bytes("back S3"));
         site.Store("insert into StaffPhoto (staff_code, LicFront, LicBack) values (@p0, @p1, @p2)", "S4", Bytes("front S4"), Bytes("back S4"));
@@ -67,7 +67,7 @@ public class JobTests(Site site)
     }
 
     [Fact]
-    public async Task J5_VehiclePhotos()
+    public async Task VehiclePhotos()
     {
         foreach (var id in new[] { "V1", "V2" })
             site.Store("insert into Vehicle_Insurance values (@p0, @p1, @p2, @p3, @p4, @p5, @p6)", id, Bytes("front " + id), Bytes("back " + id),
@@ -81,14 +81,14 @@ public class JobTests(Site site)
     }
 
     [Fact]
-    public async Task J6_BookPhoto()
+    public async Task BookPhoto()
     {
         site.Store("insert into BookPhoto values (@p0, @p1), (@p2, @p3)", "K1", Bytes("book K1"), "K2", Bytes("book K2"));
         Assert.Equal(Bytes("book K2"), await site.Body("ImageHandle_Book_image.ashx?acc_no=K2"));
     }
 
     [Fact]
-    public async Task J7_StudentApplicationFile()
+    public async Task StudentApplicationFile()
     {
         File.Copy(Path.Combine(Site.Root, "src", "images", "dummyimg.png"), Path.Combine(Site.Root, "src", "college", "Application.jpeg"), true);
         using var response = await site.Get("StudentApplicationHandler.ashx?filename=Application.jpeg");
